@@ -223,20 +223,18 @@ namespace UnityEngine {
   }
 
   public class LineRenderer : Renderer {
-    Vector3[] positions = new Vector3[2];
-    internal float startWidth, endWidth;
+    Vector3 start, end;
 
+    // nothing is drawn
     public void SetWidth(float start, float end) {
-      startWidth = start;
-      endWidth = end;
     }
 
     public void SetPosition(int index, Vector3 position) {
-      positions[index] = position;
+      if (index == 0) start = position; else end = position;
     }
 
     public Vector3 GetPosition(int index) {
-      return positions[index];
+      return index == 0 ? start : end;
     }
   }
 
