@@ -385,8 +385,7 @@ namespace Leap.Unity.FIT3036{
       if(transform.position.y < 0.2 || transform.position.y > 10.09 || transform.position.x < -1.08 || transform.position.x > 14.02 || transform.position.z < -6.10 || transform.position.z > 13.92){
         //return back to the starting position if the cube is out of range.
         transform.position = new Vector3 (6.26f, 6.25f, 3.42f);
-        // This builds a rotation but assigns it nowhere, so rotation is left as it was.
-        Quaternion.Euler(new Vector3(0f, 0f, 0f));
+        transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
       }
     }
   }

@@ -43,6 +43,8 @@ public class GameController : MonoBehaviour {
     GameObject.Find ("CubeMaster").GetComponent<MasterCube> ().setRenderUI(false);
     // Hiding the menu canvas also hides the cube panel, since MasterCube uses it as its panel.
     GameObject.Find ("Canvas").GetComponent<Canvas> ().enabled = false; 
+    GameObject.Find ("SizeSlider").GetComponent<Slider> ().interactable = true;
+    GameObject.Find ("ShapeChange").GetComponent<Dropdown> ().interactable = true;
 
     //Set the tutorial mode.
     GameObject.Find ("TutorialController").GetComponent<TutorialController>().setTutorialMode(true);
@@ -88,6 +90,7 @@ public class GameController : MonoBehaviour {
 
       //changes the pointer to itself
       GameObject.Find ("CubeMaster").GetComponent<MasterCube>().setCurrentHoldCube(GameObject.Find ("CubeMaster"));
+      GameObject.Find ("TutorialController").GetComponent<TutorialController> ().setTutorialMode (false);
     }
   }
 }

@@ -44,10 +44,13 @@ public class MasterCube : MonoBehaviour {
           currentArrow (false);
         }
         currentHoldCube = bomb;
+        // Only a child cube has panel values and an arrow.
+        if (currentHoldCube != gameObject) {
         updateUIValue ();
         // The new arrow is shown only while the panel is visible.
         if(canvas.enabled == true){
         currentArrow (true);
+        }
         }
       }
 
