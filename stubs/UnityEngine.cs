@@ -147,17 +147,22 @@ namespace UnityEngine {
     public Transform parent {
       get { return parentTransform; }
       set {
-        if (parentTransform is null) {
-          Engine.roots.Remove(gameObject);
-        } else {
-          parentTransform.children.Remove(this);
-        }
+        detach();
         parentTransform = value;
         if (value is null) {
           Engine.roots.Add(gameObject);
         } else {
           value.children.Add(this);
         }
+      }
+    }
+
+    // out of its parent's children, or out of the scene's roots
+    internal void detach() {
+      if (parentTransform is null) {
+        Engine.roots.Remove(gameObject);
+      } else {
+        parentTransform.children.Remove(this);
       }
     }
 
@@ -351,17 +356,14 @@ namespace UnityEngine {
       }
       scripts.ForEach(s => s.call("FixedUpdate"));
       scripts.ForEach(s => s.call("Update"));
-      var due = coroutines.Where(c => c.due <= Time.time + 0.001f).ToList();
-      coroutines.RemoveAll(c => due.Contains(c));
+      Predicate<(MonoBehaviour, IEnumerator, float due)> isDue = c => c.due <= Time.time + 0.001f;
+      var due = coroutines.FindAll(isDue);
+      coroutines.RemoveAll(isDue);
       foreach (var c in due.Where(c => c.owner != null)) {
         resume(c.owner, c.routine);
       }
       foreach (GameObject go in toDestroy.Where(go => !go.destroyed)) {
-        if (go.transform.parent is null) {
-          roots.Remove(go);
-        } else {
-          go.transform.parent.children.Remove(go.transform);
-        }
+        go.transform.detach();
         go.markDestroyed();
       }
       toDestroy.Clear();

@@ -117,7 +117,8 @@ public class GameTests {
 
   [Fact]
   public void theTutorialAllowsNoCopyBeforeStepTwo() {
-    run("click Tutorial", "hand L 6 4 3", "pinch L", "hand L 6 4 5.5", "hand L 6 4 6");
+    run("click Tutorial");
+    run(spawn.Skip(1).ToArray());
     run(duplicate);
     Assert.Equal(2, cubes().Length);
   }
