@@ -35,12 +35,12 @@ namespace UnityEngine {
       GameObject copy = original.copy(null, copies);
       copy.name = original.name + "(Clone)";
       foreach (MonoBehaviour script in copies.Values.OfType<MonoBehaviour>()) {
+        // as in Unity, a field that isn't serialized starts as in a new script
+        object fresh = Activator.CreateInstance(script.GetType());
         for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
           foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-            object value = f.GetValue(script);
-            if (value != null && copies.TryGetValue(value, out object mapped)) {
-              f.SetValue(script, mapped);
-            }
+            object value = f.GetValue(f.IsPublic || f.IsDefined(typeof(SerializeField)) ? script : fresh);
+            f.SetValue(script, value != null && copies.TryGetValue(value, out object mapped) ? mapped : value);
           }
         }
       }

@@ -344,8 +344,8 @@ namespace Leap.Unity.FIT3036{
       //set the color's value.
       gameObject.GetComponent<Renderer> ().material.color = currentColor;
 
-      //Change the line's color as well.
-      lineRen.GetComponent<Renderer> ().material.color = currentColor;
+      //Change the line's color as well (a new copy's Start, which sets lineRen, has not run yet).
+      transform.GetChild (0).GetComponent<Renderer> ().material.color = currentColor;
     }
 
     //update how long the user hold the cube.
