@@ -80,6 +80,9 @@ public class GameTests {
       "hand L 6 4 4.2", "hand L 6 4 5", "hand L 6 4 5.8");
     Assert.Equal(2, cubes().Length);
     Assert.Equal(new Vector3(6, 4, 5.8f), child.transform.position);
+    // a pinch released at CubeMaster leaves it free for the other hand
+    run("hand L 6 4 3", "release L", "pinch L", "release L", "hand R 6 4 3", "pinch R", "hand R 6 4 4", "hand R 6 4 5.5");
+    Assert.Equal(3, cubes().Length);
   }
 
   [Fact]

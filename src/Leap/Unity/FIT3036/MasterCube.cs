@@ -149,6 +149,11 @@ public class MasterCube : MonoBehaviour {
       currentHoldHand = simpleMindset;
     }
 
+    //a released pinch gives up its claim.
+    if (simpleMindset.DidRelease && currentHoldHand == simpleMindset) {
+      currentHoldHand = null;
+    }
+
     //if the holding hand pulls away from this cube, spawn a child cube.
     if (simpleMindset.IsHolding) {
       // Spawn needs the same hand that started the pinch within 1 unit to move over 2 units away
