@@ -202,6 +202,10 @@ namespace UnityEngine {
       Engine.resume(this, routine);
     }
 
+    public void StopAllCoroutines() {
+      Engine.coroutines.RemoveAll(c => c.owner == this);
+    }
+
     internal void call(string method) {
       MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
       if (m != null) {
@@ -299,7 +303,7 @@ namespace UnityEngine {
     internal static List<GameObject> toDestroy = new List<GameObject>();
     internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
     static HashSet<KeyCode> keysPressed = new HashSet<KeyCode>();
-    static List<(MonoBehaviour owner, IEnumerator routine, float due)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
+    internal static List<(MonoBehaviour owner, IEnumerator routine, float due)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
 
     // the frame that runs next, or is running
     public static int frame { get; private set; }

@@ -175,6 +175,8 @@ public class TutorialController : MonoBehaviour {
         }
 
         if (cubicText.text.Equals ("Press 'U' to bring up the GUI.") && master.getRenderUI () && !master.getCurrentHoldCube ().GetComponent<ChildCube> ().isShapeEnable ()) {
+          //texts still due from this step's earlier frames would undo this one.
+          StopAllCoroutines ();
           cubicText.text = "Press 'Shape' button with your index finger.";
           cubicText.gameObject.transform.localPosition = new Vector3 (-2.339f, cubicText.gameObject.transform.localPosition.y, cubicText.gameObject.transform.localPosition.z);
         }
@@ -186,6 +188,7 @@ public class TutorialController : MonoBehaviour {
 
         //after finish changing its shape.
         if (master.getCurrentHoldCube ().GetComponent<ChildCube> ().getCurrentShape () == 1 && master.getRenderUI ()) {
+          StopAllCoroutines ();
           cubicText.text = "Try picking up the parent cube. \nYou will notice that the parent does not have function to change shapes.\n It is because the ability to change shape is only enable in it's child. \n However, shapes are enabled in both parent and child, this shows the reusing of 'shapes' codes in inheritance. \n Press 'U' to close GUI.";
           cubicText.gameObject.transform.localPosition = new Vector3 (-9.75f, cubicText.gameObject.transform.localPosition.y, cubicText.gameObject.transform.localPosition.z);
 
