@@ -349,8 +349,9 @@ namespace UnityEngine {
       }
     }
 
-    // one frame: Start, FixedUpdate, Update, due coroutines, then the frame's Destroy calls
-    public static void runFrame() {
+    // one frame: Start, FixedUpdate once a physics step (as in Unity, a frame may have none or
+    // several), Update, due coroutines, then the frame's Destroy calls
+    public static void runFrame(int physicsSteps = 1) {
       keysDown = keysPressed;
       keysPressed = new HashSet<KeyCode>();
       List<MonoBehaviour> scripts = activeObjects().SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled).ToList();
@@ -358,7 +359,9 @@ namespace UnityEngine {
         s.started = true;
         s.call("Start");
       }
-      scripts.ForEach(s => s.call("FixedUpdate"));
+      for (int step = 0; step < physicsSteps; step++) {
+        scripts.ForEach(s => s.call("FixedUpdate"));
+      }
       scripts.ForEach(s => s.call("Update"));
       Predicate<(MonoBehaviour, IEnumerator, float due)> isDue = c => c.due <= Time.time + 0.001f;
       var due = coroutines.FindAll(isDue);

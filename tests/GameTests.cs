@@ -65,6 +65,11 @@ public class GameTests {
     Assert.Single(cubes());
     Assert.False(tutorialMode());
     Assert.False(find("Cubic").GetComponent<Renderer>().enabled);
+    // Escape in a frame with no physics step
+    run("click FreePlay");
+    Engine.pressKey(KeyCode.Escape);
+    Engine.runFrame(0);
+    Assert.Equal(0, game.game.getLevel());
   }
 
   [Fact]

@@ -14,10 +14,12 @@ public class GameController : MonoBehaviour {
     level = 0;
 	}
 	
-	void FixedUpdate () {
-    //return to menu by hitting escape.
+	void Update () {
+    //return to menu by hitting escape, read once a frame.
     returnMenu ();
+	}
 
+	void FixedUpdate () {
     //if it is not at the menu, face the camera forward.
     if (level > 0) {
         // Camera rotation is forced every physics step, so anything else rotating the camera is
