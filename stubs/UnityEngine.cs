@@ -114,6 +114,7 @@ namespace UnityEngine {
     }
 
     internal void markDestroyed() {
+      components.OfType<MonoBehaviour>().ToList().ForEach(s => s.call("OnDestroy"));
       destroyed = true;
       transform.children.ForEach(child => child.gameObject.markDestroyed());
     }

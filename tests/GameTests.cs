@@ -58,8 +58,9 @@ public class GameTests {
 
   [Fact]
   public void escapeFromTheTutorialGoesBackToTheMenu() {
-    run("click Tutorial", "hand L 6 4 3", "pinch L", "hand L 6 4 5.5", "release L", "key U", "key Escape");
+    run("click Tutorial", "hand L 6 4 3", "pinch L", "hand L 6 4 5.5", "key U", "key Escape");
     Assert.Equal(0, game.game.getLevel());
+    Assert.False(game.hands["L"].GetComponent<PinchCollider>().isHoldingCube());
     Assert.True(game.canvas.enabled);
     Assert.Equal(game.master.gameObject, selected());
     Assert.Single(cubes());
@@ -236,8 +237,9 @@ public class GameTests {
   [Fact]
   public void deleteRemovesTheSelectedCube() {
     run(spawn);
-    run("release L", "key U", "click Delete");
+    run("key U", "click Delete");
     Assert.Single(cubes());
+    Assert.False(game.hands["L"].GetComponent<PinchCollider>().isHoldingCube());
     Assert.False(game.canvas.enabled);
     Assert.Equal(game.master.gameObject, selected());
   }

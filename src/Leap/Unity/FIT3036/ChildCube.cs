@@ -272,6 +272,17 @@ namespace Leap.Unity.FIT3036{
       }
     }
 
+    //a cube deleted or left at the menu while held frees its hand, and CubeMaster is selected again.
+    void OnDestroy () {
+      if (currentHoldHand != null) {
+        currentHoldHand.gameObject.GetComponent<PinchCollider>().setHoldCube(false);
+      }
+      GameObject master = GameObject.Find ("CubeMaster");
+      if (master != null && master.GetComponent<MasterCube> ().getCurrentHoldCube () == gameObject) {
+        master.GetComponent<MasterCube> ().setCurrentHoldCube (master);
+      }
+    }
+
     public void setCurrentHold(PinchDetector pinch){
       currentHoldHand = pinch;
     }
