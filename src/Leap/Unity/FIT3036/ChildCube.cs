@@ -150,23 +150,22 @@ namespace Leap.Unity.FIT3036{
     //grab the cube
     private void checkPinch(PinchDetector pinchDetector) {
         //grab the transform of the thumb from the right hand.
-        PinchDetector simpleMindset = pinchDetector;
         // Distances below are in world units from the pinch point to the cube centre, not from its
         // surface.
-        Transform simpleMindsetTran = simpleMindset.gameObject.transform;
+        Transform pinchTransform = pinchDetector.gameObject.transform;
        
         //find the distance between the cube and the thumb.
-        float range = Vector3.Distance (simpleMindsetTran.position, gameObject.transform.position);
+        float range = Vector3.Distance (pinchTransform.position, gameObject.transform.position);
 
         //if the thumb is holding the cube within the cube, then it will be held and kept moving with the hand.
-        if (simpleMindset.DidStartHold && currentHoldHand == null && range < 1) {
+        if (pinchDetector.DidStartHold && currentHoldHand == null && range < 1) {
           // Claimed only when no hand holds it yet, so a second hand cannot steal a cube already
           // being held.
-          currentHoldHand = simpleMindset;
+          currentHoldHand = pinchDetector;
         }
 
       //if the thumb release the cube, it will drop with the gravity.
-      if(simpleMindset.DidRelease && currentHoldHand == simpleMindset) {
+      if(pinchDetector.DidRelease && currentHoldHand == pinchDetector) {
 
         //update that the cube is not holding.
         currentHoldHand.gameObject.GetComponent<PinchCollider>().setHoldCube(false);
@@ -181,7 +180,7 @@ namespace Leap.Unity.FIT3036{
         gameObject.GetComponent<Rigidbody>().useGravity = true;
 
         //update the holding duration.
-        setHoldDuration(Time.time - simpleMindset.LastHoldTime);
+        setHoldDuration(Time.time - pinchDetector.LastHoldTime);
         // Duration runs from the detector's last hold start to now, e.g. started at 12.0 and
         // released at 14.5 gives 2.5.
         print("Holding Time: " + holdDuration);
@@ -189,11 +188,11 @@ namespace Leap.Unity.FIT3036{
 
 
         //If the cube is being held.
-        if (simpleMindset.IsHolding){
+        if (pinchDetector.IsHolding){
           
           // While held, collider and gravity stay off so the cube follows the hand without being
           // pushed or dropping.
-          if (range < 1 && currentHoldHand == simpleMindset) {
+          if (range < 1 && currentHoldHand == pinchDetector) {
 
             //get the current master cube and set this cube as the current hold cube.
             GameObject.Find ("CubeMaster").GetComponent<MasterCube> ().setCurrentHoldCube(gameObject);
@@ -206,27 +205,27 @@ namespace Leap.Unity.FIT3036{
             currentHoldHand.gameObject.GetComponent<PinchCollider>().setHoldCube(true);
 
             //transform the cube with the hand.
-            Transform handPosition = currentHoldHand.gameObject.transform;
+            Transform handTransform = currentHoldHand.gameObject.transform;
             // The cube snaps to the pinch point each frame rather than keeping its offset from the
             // hand.
-            transform.position = new Vector3(handPosition.transform.position.x, handPosition.transform.position.y, handPosition.transform.position.z);
+            transform.position = handTransform.position;
           }
 
           //if the cube is not of the thumb that holding the cube.
-          else if (range < 1 && currentHoldHand != simpleMindset) {
+          else if (range < 1 && currentHoldHand != pinchDetector) {
 
             //this is because the thumb and index finger are two different hands, it is not allowed to choose what you want.
             //Thus, I use the previous position of the hand(thumb).
-            prevPosition = simpleMindsetTran.transform.position;
+            prevPosition = pinchTransform.position;
           }
 
           //do the duplication system, similarly to the way how the cube moves with the hand.
-          else if (range > 1 && currentHoldHand != simpleMindset){
+          else if (range > 1 && currentHoldHand != pinchDetector){
             //Check which hand is holding.
             PinchDetector otherHand = pinchDetector_L;
             // The hand checked here is the duplicating hand; the other hand must be the one
             // flagged as holding a cube.
-            if (simpleMindset == pinchDetector_L) {
+            if (pinchDetector == pinchDetector_L) {
               otherHand = pinchDetector_R;
             }
          
@@ -237,24 +236,24 @@ namespace Leap.Unity.FIT3036{
             if (!(tutorial.isTutorialMode () && tutorial.getTutorialLevel () != 2)) {
 
               //Use the previous position to make sure what i wanted.
-              if (prevPosition != new Vector3 (0, 0, 0) && otherHand.GetComponent<PinchCollider>().isHoldingCube() && !simpleMindset.GetComponent<PinchCollider>().isHoldingCube()) {
+              if (prevPosition != new Vector3 (0, 0, 0) && otherHand.GetComponent<PinchCollider>().isHoldingCube() && !pinchDetector.GetComponent<PinchCollider>().isHoldingCube()) {
 
                 
                 //make sure that the other hand simulates correctly that the cube is held.
-                float dist = Vector3.Distance (prevPosition, simpleMindsetTran.position);
+                float dist = Vector3.Distance (prevPosition, pinchTransform.position);
                 // A clone needs the second pinch to move more than 0.5 units from where it started
                 // near the cube; resetting prevPosition stops repeat spawns from one pull.
                 if (dist > 0.5) {
                   prevPosition = new Vector3 (0, 0, 0);
 
                   //instantiate the cube, and remember it's parent
-                  GameObject node = (GameObject)Instantiate (gameObject, simpleMindsetTran.position, Quaternion.identity);
+                  GameObject node = (GameObject)Instantiate (gameObject, pinchTransform.position, Quaternion.identity);
                   // The clone copies this whole object, including its pinch detectors, but its
                   // parent link and hold hand are reset here.
                   node.GetComponent<ChildCube> ().setParentBomb(gameObject);
 
                   //what hand is holding, registar in Childcube
-                  node.GetComponent<ChildCube> ().setCurrentHold(simpleMindset);
+                  node.GetComponent<ChildCube> ().setCurrentHold(pinchDetector);
                   node.GetComponent<Collider>().enabled = true; 
 
                   //same attributes as the parent
@@ -264,7 +263,7 @@ namespace Leap.Unity.FIT3036{
                   node.GetComponent<ChildCube>().setColor(colorNum);
 
                   //transform position.
-                  node.transform.position = simpleMindsetTran.position;
+                  node.transform.position = pinchTransform.position;
               }
             } 
           }       

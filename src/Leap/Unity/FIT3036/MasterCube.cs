@@ -142,35 +142,34 @@ public class MasterCube : MonoBehaviour {
     }
 
     private void checkPinch(PinchDetector pinchDetector) {
-    PinchDetector simpleMindset = pinchDetector;
-    Transform simpleMindsetTran = simpleMindset.gameObject.transform;
-    float range = Vector3.Distance (simpleMindsetTran.position, gameObject.transform.position);
-    if (simpleMindset.DidStartHold && currentHoldHand == null && range < 1) {
-      currentHoldHand = simpleMindset;
+    Transform pinchTransform = pinchDetector.gameObject.transform;
+    float range = Vector3.Distance (pinchTransform.position, gameObject.transform.position);
+    if (pinchDetector.DidStartHold && currentHoldHand == null && range < 1) {
+      currentHoldHand = pinchDetector;
     }
 
     //a released pinch gives up its claim.
-    if (simpleMindset.DidRelease && currentHoldHand == simpleMindset) {
+    if (pinchDetector.DidRelease && currentHoldHand == pinchDetector) {
       currentHoldHand = null;
     }
 
     //if the holding hand pulls away from this cube, spawn a child cube.
-    if (simpleMindset.IsHolding) {
+    if (pinchDetector.IsHolding) {
       // Spawn needs the same hand that started the pinch within 1 unit to move over 2 units away
       // while not carrying a cube.
-      if (range > 2 && currentHoldHand == simpleMindset && !currentHoldHand.GetComponent<PinchCollider>().isHoldingCube()) {
+      if (range > 2 && currentHoldHand == pinchDetector && !currentHoldHand.GetComponent<PinchCollider>().isHoldingCube()) {
 
         //if there is no tutorial mode, or at level 0
         if (!tutorialController.isTutorialMode () || tutorialController.getTutorialLevel () == 0) {
           //the new child cube follows the holding hand.
-          GameObject node = (GameObject)Instantiate (childCube, simpleMindsetTran.position, Quaternion.identity);
+          GameObject node = (GameObject)Instantiate (childCube, pinchTransform.position, Quaternion.identity);
           // Children get both pinch detectors here since the prefab's own are not shared with the
           // scene hands.
           node.GetComponent<ChildCube> ().setParentBomb (gameObject);
           node.GetComponent<ChildCube> ().setPinchDetector (pinchDetector_L, pinchDetector_R);
-          node.GetComponent<ChildCube> ().setCurrentHold (simpleMindset);
+          node.GetComponent<ChildCube> ().setCurrentHold (pinchDetector);
           node.GetComponent<Collider> ().enabled = true; 
-          node.transform.position = simpleMindsetTran.position;
+          node.transform.position = pinchTransform.position;
           // Releasing the claim means one pinch spawns one child; a new pinch is needed for the
           // next.
           currentHoldHand = null;
