@@ -236,7 +236,7 @@ namespace Leap.Unity.FIT3036{
             if (!(tutorial.isTutorialMode () && tutorial.getTutorialLevel () != 2)) {
 
               //Use the previous position to make sure what i wanted.
-              if (prevPosition != new Vector3 (0, 0, 0) && otherHand.GetComponent<PinchCollider>().isHoldingCube() && !pinchDetector.GetComponent<PinchCollider>().isHoldingCube()) {
+              if (prevPosition != Vector3.zero && otherHand.GetComponent<PinchCollider>().isHoldingCube() && !pinchDetector.GetComponent<PinchCollider>().isHoldingCube()) {
 
                 
                 //make sure that the other hand simulates correctly that the cube is held.
@@ -244,7 +244,7 @@ namespace Leap.Unity.FIT3036{
                 // A clone needs the second pinch to move more than 0.5 units from where it started
                 // near the cube; resetting prevPosition stops repeat spawns from one pull.
                 if (dist > 0.5) {
-                  prevPosition = new Vector3 (0, 0, 0);
+                  prevPosition = Vector3.zero;
 
                   //instantiate the cube, and remember it's parent
                   GameObject node = (GameObject)Instantiate (gameObject, pinchTransform.position, Quaternion.identity);
@@ -395,7 +395,7 @@ namespace Leap.Unity.FIT3036{
       if(transform.position.y < 0.2 || transform.position.y > 10.09 || transform.position.x < -1.08 || transform.position.x > 14.02 || transform.position.z < -6.10 || transform.position.z > 13.92){
         //return back to the starting position if the cube is out of range.
         transform.position = new Vector3 (6.26f, 6.25f, 3.42f);
-        transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+        transform.rotation = Quaternion.identity;
       }
     }
   }

@@ -24,7 +24,7 @@ public class GameController : MonoBehaviour {
     if (level > 0) {
         // Camera rotation is forced every physics step, so anything else rotating the camera is
         // overridden.
-        Camera.main.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        Camera.main.transform.rotation = Quaternion.identity;
       } 
       //if it is at the menu, turn the camera around.
       else {
