@@ -379,12 +379,12 @@ namespace Leap.Unity.FIT3036{
       return colorEnable;
     }
 
-    public void setShapeEnable(bool type){
-      shapeEnable = type;
+    public void setShapeEnable(bool enable){
+      shapeEnable = enable;
     }
 
-    public void setColorEnable(bool type){
-      colorEnable = type;
+    public void setColorEnable(bool enable){
+      colorEnable = enable;
     }
 
     //make sure the cube doesn't fall to far.

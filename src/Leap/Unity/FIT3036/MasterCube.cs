@@ -252,10 +252,10 @@ public class MasterCube : MonoBehaviour {
     }
 
     //update the red triangle to show the current held cube.
-    private void currentArrow(bool type){
+    private void currentArrow(bool show){
       // Each selectable cube needs a child named arrow or this throws.
       GameObject arrow = currentHoldCube.transform.FindChild ("arrow").gameObject;
-      arrow.SetActive (type);
+      arrow.SetActive (show);
     }
   }
 
